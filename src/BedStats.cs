@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BedStats : MonoBehaviour 
+{
+    public int bedID;
+    public string itemName;
+}
