@@ -258,10 +258,14 @@ public class CharacterMovement : Motor
         {
             controller.WeaponPrefabRef.Fire(Input.mousePosition);
             bTouch = true;
+            swipeStart = Input.mousePosition;
         }
         if (Input.GetMouseButtonUp(0))
         {
             bTouch = false;
+            swipeEnd = Input.mousePosition;
+            if(StaticVariables.takeMotorInput)
+                StartCoroutine(CheckSwiping());
         }
        
 		// Lane changes are read only while path motion is active, i.e. not during a lane change.

@@ -29,7 +29,8 @@ public enum eCelltype
     eLeftUpDD,
     eLeftUpDR,
     eSpecial_Reception,
-    eSpecial_Morgue
+    eSpecial_Morgue,
+    eSpecial_DentistLab
 };
 public class CharacterScript2 : MonoBehaviour {
     public const string KEY_PLAYER_WEAPON = "PLAYER_ACTIVE_WEAPON";
@@ -760,6 +761,7 @@ public class CharacterScript2 : MonoBehaviour {
         nSamePlatfromRepeatedLimitDown = aPhases[nCurPhase].nSamePlatfromRepetitonDown;
         nSameDirectionPlatfromRepeatedLimit = aPhases[nCurPhase].nSameDirectionPlatfromRepetiton;
         nSameWidthPlatfromRepeatedLimit = aPhases[nCurPhase].nSameWidthPlatfromRepetiton;
+        InstantiatePlayerStuff();
     }
     /// <summary>
     /// Removes every cell before nCurIdx - 1, keeping the previous and current ones. Iterating

@@ -10,7 +10,7 @@ public class DisableContinueDialog : MonoBehaviour {
 	
     void OnEnable()
     {
-        keys = PlayerPrefs.GetInt("PowerUpKey");
+        keys = PlayerPrefs.GetInt("C_KEY");
         if (gameObject.activeInHierarchy)
         {
             StartCoroutine("DisableMe");

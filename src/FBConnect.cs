@@ -129,7 +129,8 @@ using System.Linq;
                     query1.FirstAsync().ContinueWith(k =>
                     {
                         _tempPurchasesOnUDID = k.Result;
-                        CopyPurchaseOnUDID = k.Result;
+                        foreach (string key in k.Result.Keys)
+                            CopyPurchaseOnUDID[key] = k.Result[key];
                         _tempCoins = _tempPurchasesOnUDID.Get<int>("COINS");
                         Debug.Log(_tempCoins);
                         _tempScore = _tempPurchasesOnUDID.Get<int>("HIGHSCORE");

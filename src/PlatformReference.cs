@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlatformReference : MonoBehaviour {
+	public cCell myCell;
+	public Renderer platformRendererRef;
+}

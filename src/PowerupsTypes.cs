@@ -1,0 +1,1 @@
+public enum PowerupsTypes { Health, SpeedMoves, Cage }

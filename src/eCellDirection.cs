@@ -1,0 +1,7 @@
+/// <summary>
+/// Heading of a cell, cast from the heading angle in degrees.
+/// </summary>
+public enum eCellDirection
+{
+    eNorth = 0
+};
