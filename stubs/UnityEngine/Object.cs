@@ -10,7 +10,8 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        string objectName;
+        public virtual string name { get { return objectName; } set { objectName = value; } }
         internal bool destroyed;
 
         /// <summary>A destroyed object compares equal to null, as in Unity.</summary>
@@ -174,6 +175,7 @@ namespace UnityEngine
     {
         internal GameObject gameObjectRaw;
         public GameObject gameObject { get { return gameObjectRaw; } }
+        public override string name { get { return gameObjectRaw.name; } set { gameObjectRaw.name = value; } }
         public Transform transform { get { return gameObjectRaw.transform; } }
         public string tag { get { return gameObjectRaw.tag; } set { gameObjectRaw.tag = value; } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }

@@ -107,7 +107,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) { Engine.Log("log: " + message); }
+        public static void Log(object message) { Engine.Log("log: " + (message ?? "Null")); }
     }
 
     public static class SystemInfo
