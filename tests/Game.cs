@@ -73,6 +73,16 @@ public static class Game
         return (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(Controller.transform.position.x, bed.y + height, bed.z + distance), Quaternion.identity);
     }
 
+    /// <summary>Runs frames, giving the backend's pool threads time, until the saved Parse records hold the text.</summary>
+    public static bool UntilSaved(string text)
+    {
+        return Until(() =>
+        {
+            System.Threading.Thread.Sleep(5);
+            return File.ReadAllText(Environment.GetEnvironmentVariable("PARSE_FILE")).Replace(" ", "").Replace("\n", "").Contains(text);
+        }, 400);
+    }
+
     public static GameObject Find(string name) { return GameObject.Find(name); }
 
     public static void Click(string name) { Assert.Empty(Program.Run("click " + name)); }

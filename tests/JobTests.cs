@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -292,7 +291,9 @@ public class JobTests
     {
         Game.Start(parseRecords: new object[] { Records.Device(spikyBed: 1, health: 2, coins: 30), Records.Facebook("fb-7", coins: 100) }, fbUser: "fb-7");
         Game.Click("FacebookButton");
-        Assert.True(Game.Until(() => { Thread.Sleep(5); return PlayerPrefs.GetInt("C_SPIKYBED") == 1; }, 400));
+        Assert.True(Game.UntilSaved("\"FBID\":\"fb-7\",\"COINS\":130"));
+        Assert.True(Game.UntilSaved("\"FBID\":\"device-1\",\"COINS\":0"));
+        Assert.Equal(1, PlayerPrefs.GetInt("C_SPIKYBED"));
         Assert.Equal(2, PlayerPrefs.GetInt("C_HEALTH"));
         Assert.Equal(130, PlayerPrefs.GetInt("C_COINS"));
         Assert.Equal("Ann", Game.Find("ProfileName").GetComponent<UILabel>().text);

@@ -49,6 +49,7 @@ namespace UnityEngine
             lock (posted) posted.Clear();
             Time.Reset();
             Input.Clear();
+            Input.acceleration = Vector3.zero;
             QuitRequested = false;
             pendingLevel = null;
             PlayerPrefs.Load(Environment.GetEnvironmentVariable("PLAYERPREFS_FILE"));
