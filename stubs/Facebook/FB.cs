@@ -6,7 +6,7 @@ using System.Text.Json;
 
 namespace Facebook
 {
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET }
 }
 
 public delegate void InitDelegate();

@@ -111,9 +111,7 @@ namespace UnityEngine
             }
             Each("Update");
             foreach (Coroutine c in coroutines.ToArray())
-                if (!c.endOfFrame && c.waitFor == null && frameCount >= c.resumeFrame && Time.time >= c.resumeAt) Step(c);
-            foreach (Coroutine c in coroutines.ToArray())
-                if (c.waitFor != null && c.waitFor.done) { c.waitFor = null; Step(c); }
+                if (!c.endOfFrame && frameCount >= c.resumeFrame && Time.time >= c.resumeAt) Step(c);
             Each("LateUpdate");
             Triggers();
             Each("OnGUI");
@@ -263,8 +261,7 @@ namespace UnityEngine
             if (m == null || m.GetParameters().Length != args.Length) return;
             try
             {
-                object result = m.Invoke(b, args.Length == 0 ? null : args);
-                if (result is IEnumerator) b.StartCoroutine((IEnumerator)result);
+                m.Invoke(b, args.Length == 0 ? null : args);
             }
             catch (TargetInvocationException e)
             {
@@ -275,30 +272,22 @@ namespace UnityEngine
         /// <summary>Runs a coroutine up to its next yield and notes what it waits for.</summary>
         internal static void Step(Coroutine c)
         {
-            while (c.stack.Count > 0)
+            bool more;
+            try { more = c.routine.MoveNext(); }
+            catch (Exception e)
             {
-                IEnumerator top = c.stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e)
-                {
-                    Log("exception: " + e.GetType().Name + ": " + e.Message + " in " + c.owner.GetType().Name + " coroutine");
-                    more = false;
-                    c.stack.Clear();
-                    break;
-                }
-                if (!more) { c.stack.Pop(); continue; }
-                object y = top.Current;
-                if (y is IEnumerator) { c.stack.Push((IEnumerator)y); continue; }
-                c.resumeFrame = frameCount + 1;
-                c.resumeAt = 0;
-                if (y is WaitForSeconds) c.resumeAt = Time.time + ((WaitForSeconds)y).seconds;
-                else if (y is WaitForEndOfFrame) c.endOfFrame = true;
-                else if (y is Coroutine && !((Coroutine)y).done) c.waitFor = (Coroutine)y;
+                Log("exception: " + e.GetType().Name + ": " + e.Message + " in " + c.owner.GetType().Name + " coroutine");
+                more = false;
+            }
+            if (!more)
+            {
+                coroutines.Remove(c);
                 return;
             }
-            c.done = true;
-            coroutines.Remove(c);
+            object y = c.routine.Current;
+            c.resumeFrame = frameCount + 1;
+            c.resumeAt = y is WaitForSeconds ? Time.time + ((WaitForSeconds)y).seconds : 0;
+            c.endOfFrame = y is WaitForEndOfFrame;
         }
 
         /// <summary>Runs the action now on the engine's thread; from another thread it is queued for the next frame.</summary>
@@ -369,7 +358,6 @@ namespace UnityEngine
                     best = d;
                     hit.collider = c;
                     hit.distance = d;
-                    hit.point = ray.origin + ray.direction * d;
                 }
             }
             return hit.collider != null;

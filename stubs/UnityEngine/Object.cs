@@ -108,7 +108,6 @@ namespace UnityEngine
         readonly Transform _transform;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -223,11 +222,10 @@ namespace UnityEngine
     public class Coroutine
     {
         internal MonoBehaviour owner;
-        internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal float resumeAt;
         internal int resumeFrame;
-        internal bool endOfFrame, done;
-        internal Coroutine waitFor;
+        internal bool endOfFrame;
     }
 
     public class MonoBehaviour : Behaviour
@@ -240,7 +238,7 @@ namespace UnityEngine
             if (!gameObject.activeInHierarchy) return null;
             Coroutine c = new Coroutine();
             c.owner = this;
-            c.stack.Push(routine);
+            c.routine = routine;
             Engine.coroutines.Add(c);
             Engine.Step(c);
             return c;

@@ -77,7 +77,6 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { lock (values) values[key] = value; }
         public static void SetString(string key, string value) { lock (values) values[key] = value; }
-        public static void DeleteAll() { lock (values) values.Clear(); }
 
         public static void Save()
         {
@@ -97,7 +96,7 @@ namespace UnityEngine
         public static void Quit() { Engine.QuitRequested = true; }
     }
 
-    public enum ScreenOrientation { Portrait, LandscapeLeft }
+    public enum ScreenOrientation { Portrait }
 
     public static class Screen
     {
