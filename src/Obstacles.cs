@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Places obstacles on a cell's lanes: plain ones tagged Obstacle, or now and then a radio barrel.
@@ -21,7 +22,7 @@ public class Obstacles : MonoBehaviour {
 	/// The middle waypoint of one of the cell's lanes, picked at random.
 	/// </summary>
 	public static Vector3 RandomLanePoint (cCell cell) {
-		System.Collections.Generic.List<Vector3[]> lanes = new System.Collections.Generic.List<Vector3[]>();
+		List<Vector3[]> lanes = new List<Vector3[]>();
 		foreach (Vector3[] lane in new Vector3[][] { cell.fixedWaypointsL, cell.fixedWaypoints, cell.fixedWaypointsR })
 			if (lane != null)
 				lanes.Add(lane);

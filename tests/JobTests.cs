@@ -21,7 +21,7 @@ public class JobTests
     public void GameStartHidesTheStartScreenAndEscapePausesAndResumes()
     {
         Game.Start();
-        Assert.False(GameObject.Find("StartScreen") != null);
+        Assert.Null(Game.Find("StartScreen"));
         Program.Run("key escape");
         Assert.True(GamePause.isPaused);
         Assert.Equal(0, Time.timeScale);
