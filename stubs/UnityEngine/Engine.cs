@@ -2,7 +2,6 @@
 // no such API. A host (example/, tests/) registers scene builders, starts, feeds input, steps
 // frames, marks prefabs, reads the quit flag and the log of what happened.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
