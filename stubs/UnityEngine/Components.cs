@@ -100,14 +100,11 @@ namespace UnityEngine
 
     public class Animation : Behaviour
     {
-        string playing;
         public bool Play(string animation)
         {
-            playing = animation;
             Engine.Log("animation: " + animation + " on " + gameObject.name);
             return true;
         }
-        public bool IsPlaying(string animation) { return playing == animation; }
     }
 
     public class AudioClip : Object

@@ -356,7 +356,6 @@ namespace UnityEngine
                 {
                     best = d;
                     hit.collider = c;
-                    hit.distance = d;
                 }
             }
             return hit.collider != null;

@@ -25,7 +25,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override bool Equals(object o) { return ReferenceEquals(this, o); }
         public override int GetHashCode() { return base.GetHashCode(); }
-        public override string ToString() { return name; }
 
         /// <summary>Copies a game object's whole hierarchy (or a component's object) to a new place.</summary>
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -174,10 +173,9 @@ namespace UnityEngine
     {
         internal GameObject gameObjectRaw;
         public GameObject gameObject { get { return gameObjectRaw; } }
-        public override string name { get { return gameObjectRaw.name; } set { gameObjectRaw.name = value; } }
+        public override string name { get { return gameObjectRaw.name; } }
         public Transform transform { get { return gameObjectRaw.transform; } }
-        public string tag { get { return gameObjectRaw.tag; } set { gameObjectRaw.tag = value; } }
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
+        public string tag { get { return gameObjectRaw.tag; } }
         public Camera camera { get { return GetComponent<Camera>(); } }
         public T GetComponent<T>() where T : Component { return gameObjectRaw.GetComponent<T>(); }
 
@@ -302,7 +300,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
         public Transform FindChild(string childName)
@@ -322,7 +319,5 @@ namespace UnityEngine
         static Vector3 Divide(Vector3 a, Vector3 b) { return new Vector3(a.x / b.x, a.y / b.y, a.z / b.z); }
 
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-
-        internal override Component CloneFor(GameObject owner) { throw new InvalidOperationException("a transform is copied with its object"); }
     }
 }
