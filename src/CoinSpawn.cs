@@ -7,12 +7,8 @@ public class CoinSpawn : MonoBehaviour {
 	public GameObject coinPrefab;
 
 	public void CreateCoins (cCell cell) {
-		foreach (Vector3[] lane in new Vector3[][] { cell.fixedWaypointsL, cell.fixedWaypoints, cell.fixedWaypointsR })
-		{
-			if (lane == null)
-				continue;
+		foreach (Vector3[] lane in Obstacles.Lanes(cell))
 			foreach (Vector3 point in lane)
 				cell.coinsOnIndividualCell.Add((GameObject)Instantiate(coinPrefab, point, Quaternion.identity));
-		}
 	}
 }

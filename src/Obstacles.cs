@@ -19,13 +19,21 @@ public class Obstacles : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The middle waypoint of one of the cell's lanes, picked at random.
+	/// The cell's lanes that it has, left to right.
 	/// </summary>
-	public static Vector3 RandomLanePoint (cCell cell) {
+	public static List<Vector3[]> Lanes (cCell cell) {
 		List<Vector3[]> lanes = new List<Vector3[]>();
 		foreach (Vector3[] lane in new Vector3[][] { cell.fixedWaypointsL, cell.fixedWaypoints, cell.fixedWaypointsR })
 			if (lane != null)
 				lanes.Add(lane);
+		return lanes;
+	}
+
+	/// <summary>
+	/// The middle waypoint of one of the cell's lanes, picked at random.
+	/// </summary>
+	public static Vector3 RandomLanePoint (cCell cell) {
+		List<Vector3[]> lanes = Lanes(cell);
 		return lanes[Random.Range(0, lanes.Count)][2];
 	}
 }
