@@ -461,9 +461,9 @@ public class CharacterScript2 : MonoBehaviour {
         if (newCell.cellTypeInfo["CellWidth"] != 4 && newCell.cellTypeInfo["CellWidth"] != 5)
         {
             Renderer platformRef = tempGO.GetComponent<PlatformReference>().platformRendererRef;
-            platformRef.material.shader = Shader.Find("Mobile/Unlit");
             if (platformRef != null)
             {
+                platformRef.material.shader = Shader.Find("Mobile/Unlit");
                 if (this.nCurIdx3 == 0 || this.nCurIdx3 == 2)
                 {
                     platformRef.material = intersectionMaterials[matIdx];

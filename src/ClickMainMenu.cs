@@ -15,6 +15,7 @@ public class ClickMainMenu : MonoBehaviour {
 	
 	public bool OnClick()
 	{
+		controller.GetComponent<DailyChallenges> ().OnDestroy ();
 		GameScore.SetAllToZero ();
 		controller.AppQuit ();
 		Destroy (controller.gameObject);

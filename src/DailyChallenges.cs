@@ -246,9 +246,9 @@ public class DailyChallenges : MonoBehaviour {
 
 	/// <summary>
 	/// Folds this run's kills and coins into the day's totals. Without this, later runs today would
-	/// start from the old totals.
+	/// start from the old totals. The main menu calls it before it zeroes the run.
 	/// </summary>
-	void OnDestroy () {
+	public void OnDestroy () {
 		lastDailyKills += GameScore.zombieKilled;
 		lastDailyCoins += GameScore.coinsCollected;
 		PlayerPrefs.SetInt ("DAILY_KILLS", lastDailyKills);

@@ -112,7 +112,7 @@ public class DeathByCollision : MonoBehaviour {
 				controller.motor.swipeP.z = controller.transform.position.z;
 				controller.motor.swipeP.y = controller.transform.position.y;
 				controller.motor.swipeP.x = controller.motor.currentWaypoints[controller.motor.curWayPIdx].x;
-				controller.motor.pRotY = Quaternion.AngleAxis(-10, Vector3.up);
+				controller.motor.pRotY = Quaternion.AngleAxis(10, Vector3.up);
 				controller.motor.bHoriz = true;
 				if (controller.bedAnim != null) {
 					controller.bedAnim.Play ("bed@Strafe_Right");

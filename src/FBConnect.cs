@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System;
 using Parse;
 using System.Linq;
+using System.Threading.Tasks;
 
 
 
@@ -156,9 +157,13 @@ using System.Linq;
                         _tempPurchasesOnUDID["ZOMBIEHEAD"] = 0;
                         _tempPurchasesOnUDID["NAME"] = "";
                         _tempPurchasesOnUDID["ADSFREE"] = 0;
-                        _tempPurchasesOnUDID.SaveAsync();
+                        // With no record under the device id, the zeroed blank adds nothing to the merge.
+                        if (updatePurchasesOnUDID.Exception == null)
+                            _tempPurchasesOnUDID.SaveAsync();
+                        else
+                            CopyPurchaseOnUDID = _tempPurchasesOnUDID;
                         StartCoroutine("MergeStats");
-                    });
+                    }, TaskScheduler.FromCurrentSynchronizationContext());
                 }
                 else
                 {
@@ -172,17 +177,17 @@ using System.Linq;
                     })
                     .ContinueWith(gg =>
                     {
-                        _tempFBidToServer["FBID"] = PlayerPrefs.GetString("C_UNIQUEID", SystemInfo.deviceUniqueIdentifier);
+                        _tempFBidToServer["FBID"] = fbUserID;
                         _tempFBidToServer["NAME"] = PlayerPrefs.GetString("C_NAME", "");
                         Debug.Log("ho gea");
                         _tempFBidToServer.SaveAsync();
                         ProfileScore.text = "Score    " + PlayerPrefs.GetInt("C_HIGHSCORE", 0);
                         PlayerPrefs.SetInt("FB_ID_EXIST", 1);
                         Loading.SetActive(false);
-                    });
+                    }, TaskScheduler.FromCurrentSynchronizationContext());
                 }
 
-            });
+            }, TaskScheduler.FromCurrentSynchronizationContext());
             yield return null;
         }
 
@@ -216,66 +221,66 @@ using System.Linq;
                 if (_tempFBidToServer.Get<int>("STEAMBED") != 1)
                 {
                     _tempFBidToServer["STEAMBED"] = CopyPurchaseOnUDID.Get<int>("STEAMBED");
-                    PlayerPrefs.SetInt("C_STEAMBED", CopyPurchaseOnUDID.Get<int>("STEAMBED"));
                 }
+                PlayerPrefs.SetInt("C_STEAMBED", _tempFBidToServer.Get<int>("STEAMBED"));
                 if (_tempFBidToServer.Get<int>("SPIKYBED") != 1)
                 {
                     _tempFBidToServer["SPIKYBED"] = CopyPurchaseOnUDID.Get<int>("SPIKYBED");
-                    PlayerPrefs.SetInt("C_SPIKYBED", CopyPurchaseOnUDID.Get<int>("SPIKYBED"));
                 }
+                PlayerPrefs.SetInt("C_SPIKYBED", _tempFBidToServer.Get<int>("SPIKYBED"));
                 if (_tempFBidToServer.Get<int>("CHAINSAWBED") != 1)
                 {
                     _tempFBidToServer["CHAINSAWBED"] = CopyPurchaseOnUDID.Get<int>("CHAINSAWBED");
-                    PlayerPrefs.SetInt("C_CHAINSAWBED", CopyPurchaseOnUDID.Get<int>("CHAINSAWBED"));
                 }
+                PlayerPrefs.SetInt("C_CHAINSAWBED", _tempFBidToServer.Get<int>("CHAINSAWBED"));
                 if (_tempFBidToServer.Get<int>("DUALCHAINSAWBED") != 1)
                 {
                     _tempFBidToServer["DUALCHAINSAWBED"] = CopyPurchaseOnUDID.Get<int>("DUALCHAINSAWBED");
-                    PlayerPrefs.SetInt("C_DUALCHAINSAWBED", CopyPurchaseOnUDID.Get<int>("DUALCHAINSAWBED"));
                 }
+                PlayerPrefs.SetInt("C_DUALCHAINSAWBED", _tempFBidToServer.Get<int>("DUALCHAINSAWBED"));
                 if (_tempFBidToServer.Get<int>("COFFINBED") != 1)
                 {
                     _tempFBidToServer["COFFINBED"] = CopyPurchaseOnUDID.Get<int>("COFFINBED");
-                    PlayerPrefs.SetInt("C_COFFINBED", CopyPurchaseOnUDID.Get<int>("COFFINBED"));
                 }
+                PlayerPrefs.SetInt("C_COFFINBED", _tempFBidToServer.Get<int>("COFFINBED"));
                 if (_tempFBidToServer.Get<int>("AK47") != 1)
                 {
                     _tempFBidToServer["AK47"] = CopyPurchaseOnUDID.Get<int>("AK47");
-                    PlayerPrefs.SetInt("C_AK47", CopyPurchaseOnUDID.Get<int>("AK47"));
                 }
+                PlayerPrefs.SetInt("C_AK47", _tempFBidToServer.Get<int>("AK47"));
                 if (_tempFBidToServer.Get<int>("CROSSBOW") != 1)
                 {
                     _tempFBidToServer["CROSSBOW"] = CopyPurchaseOnUDID.Get<int>("CROSSBOW");
-                    PlayerPrefs.SetInt("C_CROSSBOW", CopyPurchaseOnUDID.Get<int>("CROSSBOW"));
                 }
+                PlayerPrefs.SetInt("C_CROSSBOW", _tempFBidToServer.Get<int>("CROSSBOW"));
                 if (_tempFBidToServer.Get<int>("SHOTGUN") != 1)
                 {
                     _tempFBidToServer["SHOTGUN"] = CopyPurchaseOnUDID.Get<int>("SHOTGUN");
-                    PlayerPrefs.SetInt("C_SHOTGUN", CopyPurchaseOnUDID.Get<int>("SHOTGUN"));
                 }
+                PlayerPrefs.SetInt("C_SHOTGUN", _tempFBidToServer.Get<int>("SHOTGUN"));
                 if (_tempFBidToServer.Get<int>("REVOLVER") != 1)
                 {
                     _tempFBidToServer["REVOLVER"] = CopyPurchaseOnUDID.Get<int>("REVOLVER");
-                    PlayerPrefs.SetInt("C_REVOLVER", CopyPurchaseOnUDID.Get<int>("REVOLVER"));
                 }
+                PlayerPrefs.SetInt("C_REVOLVER", _tempFBidToServer.Get<int>("REVOLVER"));
                 if (_tempFBidToServer.Get<int>("ADSFREE") != 1)
                 {
                     _tempFBidToServer["ADSFREE"] = CopyPurchaseOnUDID.Get<int>("ADSFREE");
-                    PlayerPrefs.SetInt("C_ADSFREE", CopyPurchaseOnUDID.Get<int>("ADSFREE"));
                 }
+                PlayerPrefs.SetInt("C_ADSFREE", _tempFBidToServer.Get<int>("ADSFREE"));
                 
                 _tempFBidToServer["HEALTH"] = _tempFBidToServer.Get<int>("HEALTH") + CopyPurchaseOnUDID.Get<int>("HEALTH");
-                PlayerPrefs.SetInt("C_HEALTH", CopyPurchaseOnUDID.Get<int>("HEALTH"));
+                PlayerPrefs.SetInt("C_HEALTH", _tempFBidToServer.Get<int>("HEALTH"));
                 _tempFBidToServer["KEY"] = _tempFBidToServer.Get<int>("KEY") + CopyPurchaseOnUDID.Get<int>("KEY");
-                PlayerPrefs.SetInt("C_KEY", CopyPurchaseOnUDID.Get<int>("KEY"));
+                PlayerPrefs.SetInt("C_KEY", _tempFBidToServer.Get<int>("KEY"));
                 _tempFBidToServer["SPEEDMOVE"] = _tempFBidToServer.Get<int>("SPEEDMOVE") + CopyPurchaseOnUDID.Get<int>("SPEEDMOVE");
-                PlayerPrefs.SetInt("C_SPEEDMOVE", CopyPurchaseOnUDID.Get<int>("SPEEDMOVE"));
+                PlayerPrefs.SetInt("C_SPEEDMOVE", _tempFBidToServer.Get<int>("SPEEDMOVE"));
                 _tempFBidToServer["CAGE"] = _tempFBidToServer.Get<int>("CAGE") + CopyPurchaseOnUDID.Get<int>("CAGE");
-                PlayerPrefs.SetInt("C_CAGE", CopyPurchaseOnUDID.Get<int>("CAGE"));
+                PlayerPrefs.SetInt("C_CAGE", _tempFBidToServer.Get<int>("CAGE"));
                 _tempFBidToServer["ZOMBIEHEAD"] = _tempFBidToServer.Get<int>("ZOMBIEHEAD") + CopyPurchaseOnUDID.Get<int>("ZOMBIEHEAD");
                 PlayerPrefs.SetInt("C_ZOMBIEHEAD", _tempFBidToServer.Get<int>("ZOMBIEHEAD"));
                 _tempFBidToServer.SaveAsync();
-            });
+            }, TaskScheduler.FromCurrentSynchronizationContext());
             yield return null;
         }
 

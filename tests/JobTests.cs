@@ -218,8 +218,11 @@ public class JobTests
         Game.Health.OnDamage(Game.Health.health);
         Game.Frames(1);
         before = Game.Controller;
+        GameScore.zombieKilled = 4;
+        int dailyKills = before.GetComponent<DailyChallenges>().lastDailyKills;
         Game.Click("MainMenu");
         Assert.True(before == null);
+        Assert.Equal(dailyKills + 4, PlayerPrefs.GetInt("DAILY_KILLS"));
         Assert.Equal("sd2", Engine.Scene);
         Assert.True(StaticVariables.bExitOnEscape);
         Program.Run("key escape");
@@ -289,12 +292,12 @@ public class JobTests
     [Fact]
     public void LinkingFacebookMergesTheDeviceRecord()
     {
-        Game.Start(parseRecords: new object[] { Records.Device(spikyBed: 1, health: 2, coins: 30), Records.Facebook("fb-7", coins: 100) }, fbUser: "fb-7");
+        Game.Start(parseRecords: new object[] { Records.Device(spikyBed: 1, health: 2, coins: 30), Records.Facebook("fb-7", coins: 100, health: 1) }, fbUser: "fb-7");
         Game.Click("FacebookButton");
         Assert.True(Game.UntilSaved("\"FBID\":\"fb-7\",\"COINS\":130"));
         Assert.True(Game.UntilSaved("\"FBID\":\"device-1\",\"COINS\":0"));
         Assert.Equal(1, PlayerPrefs.GetInt("C_SPIKYBED"));
-        Assert.Equal(2, PlayerPrefs.GetInt("C_HEALTH"));
+        Assert.Equal(3, PlayerPrefs.GetInt("C_HEALTH"));
         Assert.Equal(130, PlayerPrefs.GetInt("C_COINS"));
         Assert.Equal("Ann", Game.Find("ProfileName").GetComponent<UILabel>().text);
     }
@@ -335,7 +338,7 @@ public static class Records
         return Stats("device-1", spikyBed, health, coins);
     }
 
-    public static object Facebook(string fbId, int coins = 0) { return Stats(fbId, 0, 0, coins); }
+    public static object Facebook(string fbId, int coins = 0, int spikyBed = 0, int health = 0) { return Stats(fbId, spikyBed, health, coins); }
 
     static object Stats(string fbId, int spikyBed, int health, int coins)
     {

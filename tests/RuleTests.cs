@@ -1,6 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -195,6 +197,22 @@ public class RuleTests
         Assert.True(Game.UntilSaved("\"FBID\":\"device-1\",\"COINS\":0"));
         Assert.True(Game.UntilSaved("\"FBID\":\"fb-7\",\"COINS\":30"));
         Assert.Equal(30, PlayerPrefs.GetInt("C_COINS"));
+    }
+
+    [Fact]
+    public void LinkingFacebookKeepsWhatTheAccountOwns()
+    {
+        Game.Start(parseRecords: new object[] { Records.Device(coins: 30), Records.Facebook("fb-7", spikyBed: 1) }, fbUser: "fb-7");
+        Game.Click("FacebookButton");
+        Assert.True(Game.UntilSaved("\"FBID\":\"fb-7\",\"COINS\":30"));
+        Assert.Equal(1, PlayerPrefs.GetInt("C_SPIKYBED"));
+
+        Game.Start(parseRecords: new object[] { Records.Facebook("fb-7", coins: 100, spikyBed: 1) }, fbUser: "fb-7");
+        Game.Click("FacebookButton");
+        Assert.True(Game.Until(() => { System.Threading.Thread.Sleep(5); return Game.Find("Loading") == null; }, 400));
+        Assert.Equal(1, PlayerPrefs.GetInt("C_SPIKYBED"));
+        Assert.Equal(100, PlayerPrefs.GetInt("C_COINS"));
+        Assert.Single(JsonDocument.Parse(File.ReadAllText(Environment.GetEnvironmentVariable("PARSE_FILE"))).RootElement.EnumerateArray());
     }
 
     [Fact]

@@ -1,7 +1,7 @@
 // Stand-in for the Parse SDK and the game's Parse backend (a server, not rebuilt): records live in
 // memory and, when the PARSE_FILE setting names a JSON file, in that file, so a run can start from
 // given records and a test can read what was saved. As from a server, each query answers with a
-// fresh object, and tasks and their continuations run on pool threads.
+// fresh object, and tasks run on pool threads, as do continuations given no other scheduler.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

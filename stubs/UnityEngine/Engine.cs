@@ -43,6 +43,7 @@ namespace UnityEngine
         public static void Start(string scene)
         {
             mainThread = Thread.CurrentThread;
+            SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
             ClearScene();
             lock (log) log.Clear();
             lock (posted) posted.Clear();
@@ -295,6 +296,12 @@ namespace UnityEngine
             if (mainThread == null || Thread.CurrentThread == mainThread) return true;
             lock (posted) posted.Enqueue(action);
             return false;
+        }
+
+        /// <summary>Unity's main-thread context: a task continuation posted to it runs at the next frame.</summary>
+        sealed class MainThreadContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) { lock (posted) posted.Enqueue(() => d(state)); }
         }
 
         static void RunPosted()
