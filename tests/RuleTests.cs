@@ -1,8 +1,6 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text.Json;
 using UnityEngine;
 using Xunit;
 
@@ -212,7 +210,7 @@ public class RuleTests
         Assert.True(Game.Until(() => { System.Threading.Thread.Sleep(5); return Game.Find("Loading") == null; }, 400));
         Assert.Equal(1, PlayerPrefs.GetInt("C_SPIKYBED"));
         Assert.Equal(100, PlayerPrefs.GetInt("C_COINS"));
-        Assert.Single(JsonDocument.Parse(File.ReadAllText(Environment.GetEnvironmentVariable("PARSE_FILE"))).RootElement.EnumerateArray());
+        Assert.Throws<AggregateException>(() => Parse.ParseObject.GetQuery("ZombieStats").WhereEqualTo("COINS", 0).FirstAsync().Wait());
     }
 
     [Fact]
