@@ -8,6 +8,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Parse
@@ -35,7 +36,11 @@ namespace Parse
 
         public T Get<T>(string key) { return (T)Convert.ChangeType(data[key], typeof(T), CultureInfo.InvariantCulture); }
 
-        public Task SaveAsync() { return Task.Run(() => ParseStore.Save(this)); }
+        public Task SaveAsync()
+        {
+            Interlocked.Increment(ref ParseStore.saving);
+            return Task.Run(() => { try { ParseStore.Save(this); } finally { Interlocked.Decrement(ref ParseStore.saving); } });
+        }
 
         public static ParseQuery<ParseObject> GetQuery(string className) { return new ParseQuery<ParseObject>(className, new Dictionary<string, object>()); }
     }
@@ -66,9 +71,12 @@ namespace Parse
     {
         static readonly List<Dictionary<string, object>> records = new List<Dictionary<string, object>>();
         static string file;
+        internal static int saving;
 
+        /// <summary>A new start reads the store once the saves still under way have landed in the old one.</summary>
         internal static void Load(string path)
         {
+            SpinWait.SpinUntil(() => Volatile.Read(ref saving) == 0);
             lock (records)
             {
                 file = string.IsNullOrEmpty(path) ? null : path;
