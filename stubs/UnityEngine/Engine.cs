@@ -20,7 +20,6 @@ namespace UnityEngine
         static readonly Queue<Action> posted = new Queue<Action>();
         static readonly List<string> log = new List<string>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
-        static Thread mainThread;
         internal static bool building;
         internal static string pendingLevel;
         internal static string pressedButton;
@@ -42,7 +41,6 @@ namespace UnityEngine
         /// </summary>
         public static void Start(string scene)
         {
-            mainThread = Thread.CurrentThread;
             SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
             ClearScene();
             lock (log) log.Clear();
@@ -288,14 +286,6 @@ namespace UnityEngine
             c.resumeFrame = frameCount + 1;
             c.resumeAt = y is WaitForSeconds ? Time.time + ((WaitForSeconds)y).seconds : 0;
             c.endOfFrame = y is WaitForEndOfFrame;
-        }
-
-        /// <summary>Runs the action now on the engine's thread; from another thread it is queued for the next frame.</summary>
-        internal static bool OnMainThread(Action action)
-        {
-            if (mainThread == null || Thread.CurrentThread == mainThread) return true;
-            lock (posted) posted.Enqueue(action);
-            return false;
         }
 
         /// <summary>Unity's main-thread context: a task continuation posted to it runs at the next frame.</summary>

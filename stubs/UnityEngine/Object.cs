@@ -145,7 +145,6 @@ namespace UnityEngine
         /// <summary>Shows or hides the object; its behaviours get OnEnable or OnDisable, and hiding stops their coroutines.</summary>
         public void SetActive(bool value)
         {
-            if (!Engine.OnMainThread(() => SetActive(value))) return;
             if (active == value) return;
             bool was = activeInHierarchy;
             active = value;
@@ -232,7 +231,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (!Engine.OnMainThread(() => StartCoroutine(routine))) return null;
             if (!gameObject.activeInHierarchy) return null;
             Coroutine c = new Coroutine();
             c.owner = this;
@@ -246,7 +244,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            if (!Engine.OnMainThread(() => StartCoroutine(methodName, value))) return null;
             MethodInfo m = Engine.FindMethod(GetType(), methodName);
             object[] args = m.GetParameters().Length == 1 ? new object[] { value } : null;
             return StartCoroutine((IEnumerator)m.Invoke(this, args));
