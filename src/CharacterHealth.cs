@@ -113,16 +113,15 @@ public class CharacterHealth : MonoBehaviour
 		yield return new WaitForSeconds(4);
 	}
 	/// <summary>
-	/// Spends one stored key to revive with full health; the motor is enabled even when no key is
-	/// held.
+	/// Spends one stored key to revive with full health; with no key held nothing changes.
 	/// </summary>
 	public void ContinueGame()
 	{
 	    _tempKey = PlayerPrefs.GetInt("C_KEY",0);
-	    controller.motor.enabled = true;
 	    Debug.Log(_tempKey);
 	    if(_tempKey > 0)
 	    {
+		    controller.motor.enabled = true;
 		    GameContinued = true;
 		    health = maxHealth;
 		    dead = false;

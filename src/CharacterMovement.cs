@@ -246,9 +246,9 @@ public class CharacterMovement : Motor
                 }
             }
         }
-        // i1 reaches 8 only when a segment starting at 8 matched, so this branch wraps index 9
-        // back to point 0 in rare cases only.
-        if(i1 == 8 && curWayPIdx != 8)
+        // i1 reaches 9 only when no segment matched, so this branch wraps index 9 back to point 0
+        // unless the rider came from the last segment.
+        if(i1 == 9 && curWayPIdx != 8)
         {
             curWayPIdx = 9;
             curWayP = currentWaypoints[9];

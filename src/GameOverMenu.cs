@@ -18,6 +18,7 @@ public class GameOverMenu : MonoBehaviour {
 		{
 			buttons.transform.Translate(new Vector3(400,0,0));
 			label.SetActive(true);
+			showLoadingText=false;
 		}
 	}
 }
