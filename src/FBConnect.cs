@@ -120,8 +120,6 @@ using System.Threading.Tasks;
                 Debug.Log (t.Exception);
                 if (t.Exception == null)
                 {
-                    ParseObject newStats = new ParseObject("ZombieStats");
-                    newStats = t.Result;
                     mergePurchases = true;
                     Debug.Log("in fb if");
 
