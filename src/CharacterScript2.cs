@@ -441,7 +441,7 @@ public class CharacterScript2 : MonoBehaviour {
         GameObject tempGO = (GameObject)Instantiate(prefabs[nIdx], vLastPos, CurRotn);
         tempGO.transform.parent = newPs;
         cCell newCell = new cCell();
-        newCell.type = (eCelltype)nIdx;
+        newCell.type = type;
         newCell.dir = curDir;
         newCell.vPos = vLastPos;    
         newCell.obj = tempGO;
