@@ -4,7 +4,7 @@ using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// The start: does the engine's part. It builds the scenes, loads "menu" (or the scene named as
+/// Plays the game in place of the engine. It builds the scenes, loads "menu" (or the scene named as
 /// the argument), then reads commands, one a line, and after each prints what happened and a
 /// state line.
 /// </summary>

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One short test a job, through the example's scenes.</summary>
+/// <summary>One test for each thing the game does, played through the example's scenes.</summary>
 public class JobTests
 {
     [Fact]
