@@ -4,16 +4,13 @@ using System.Collections;
 public class FadeTexture : MonoBehaviour
 {
     public UITexture fadingTexture;
-    UITexture temp;
     void OnEnable()
     {
         fadingTexture.alpha = 1.0f;
-        temp = fadingTexture;
     }
     void Start()
     {
         fadingTexture.alpha = 1.0f;
-        temp = fadingTexture;
     }
     void OnDisable()
     {
@@ -25,9 +22,9 @@ public class FadeTexture : MonoBehaviour
     }
     void Update()
     {
-        temp.alpha -= 1 * Time.deltaTime;
-        GetComponent<UITexture>().alpha = temp.alpha;
-        if (temp.alpha <= 0.0f)
+        fadingTexture.alpha -= 1 * Time.deltaTime;
+        GetComponent<UITexture>().alpha = fadingTexture.alpha;
+        if (fadingTexture.alpha <= 0.0f)
         {
             HUDUpdation.damageHit = false;  
 
